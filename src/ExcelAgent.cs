@@ -63,9 +63,10 @@ namespace WPFExcelReport
 
         public void CheckWorkBook(string name)
         {
-            if (File.Exists(WorkFile(name)))
+            string file = WorkFile(name);
+            if (File.Exists(file))
             {
-                File.Delete(WorkFile(name));
+                File.Delete(file);
             }
         }
 
