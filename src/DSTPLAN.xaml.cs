@@ -139,6 +139,7 @@ namespace WPFExcelReport
             catch (Exception ex)
             {
                 Tracer.Error(ex.StackTrace, ex);
+                MessageBox.Show(ex.Message);
             }
         }
 

@@ -117,7 +117,7 @@ namespace WPFExcelReport
             try
             {
                 strExcelFile = "DST\\DSTInventory.xls";
-                string temp = System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month.ToString() + System.DateTime.Now.Day.ToString();
+                string temp = System.DateTime.Now.ToString("yyyyMMdd");
                 filename = "交期跟踪表_" + temp;
 
                 //报表存放的服务器位置

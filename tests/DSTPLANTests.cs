@@ -13,7 +13,7 @@ using Xunit;
 
 public class DSTPLANTests
 {
-    private readonly IntexReptServBLClient proxy;
+    private IntexReptServBLClient proxy;
 
     // ORDERNO, FPOS, STARTDATE (order date), REQDATE (ship date), QTY, STATUS, text of NAME and the other GB2312 columns
     public DSTPLANTests()
@@ -82,6 +82,8 @@ public class DSTPLANTests
         {
             Assert.Equal("经纱", dw[column]);
         }
+        proxy = new IntexReptServBLClient("Data Source=" + Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db"));
+        Assert.ThrowsAny<Exception>(() => Query("AAA"));
     }
 
     [Fact]
@@ -113,8 +115,7 @@ public class DSTPLANTests
         report.exAgent = data.exAgent;
         report.WriteExcelReport("EXCEL");
 
-        DateTime now = DateTime.Now;
-        string file = "C:\\IntexReport\\Planning\\交期跟踪表_" + now.Year + now.Month + now.Day + ".xls";
+        string file = "C:\\IntexReport\\Planning\\交期跟踪表_" + DateTime.Now.ToString("yyyyMMdd") + ".xls";
         ISheet sheet;
         using (FileStream stream = File.OpenRead(file))
         {
