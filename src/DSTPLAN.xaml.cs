@@ -101,28 +101,23 @@ namespace WPFExcelReport
                 setUI.Clear();
                 setUI.AcceptChanges();
                 string orderno = txtORDERNO.Text.Trim();
-                bool flag = orderno == "";
-                if (flag)
+                if (orderno == "")
                 {
                     orderno = "AAA";
                 }
-                flag = fromshippingdate == "";
-                if (flag)
+                if (fromshippingdate == "")
                 {
                     fromshippingdate = "20000000";
                 }
-                flag = endshippingdate == "";
-                if (flag)
+                if (endshippingdate == "")
                 {
                     endshippingdate = "99999999";
                 }
-                flag = fromdate == "";
-                if (flag)
+                if (fromdate == "")
                 {
                     fromdate = "20000000";
                 }
-                flag = enddate == "";
-                if (flag)
+                if (enddate == "")
                 {
                     enddate = "99999999";
                 }
