@@ -177,7 +177,7 @@ namespace WPFExcelReport
             }
         }
 
-        private void txtART_KeyUp(object sender, KeyEventArgs e)
+        private void txtORDERNO_KeyUp(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Return)
             {
