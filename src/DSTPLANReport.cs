@@ -46,11 +46,11 @@ namespace WPFExcelReport
             strExcelFile = dicParamater["ExcelFile"].ToString().Trim();
         }
 
-        public void FillInExcelData(ArrayList columns, DataSet setSoruce, int xStart = 2, int yStart = 1)
+        public void FillInExcelData(ArrayList columns, DataSet setSource, int xStart = 2, int yStart = 1)
         {
             try
             {
-                DataTable dt = setSoruce.Tables["VKPOS"];
+                DataTable dt = setSource.Tables["VKPOS"];
                 DataTable dtx = new DataTable();
                 dtx.Columns.Add("STARTDATE");
                 dtx.Columns.Add("NAME");
@@ -132,7 +132,7 @@ namespace WPFExcelReport
             }
         }
 
-        private string CreateFile(string orderno)
+        private string CreateFile(string doc)
         {
             string file = "";
             string abt_ress = "PLAN";
@@ -144,8 +144,8 @@ namespace WPFExcelReport
                 exAgent.Open(inputfile);
                 exAgent.Company = strCompany;
                 exAgent.strExcelFile = strExcelFile;
-                string AUFFKRS = orderno;
-                exAgent.CreateNewSheet(AUFFKRS, abt_ress, orderno.Replace(".xls", ""), reportTitleStr, currentKRS);
+                string AUFFKRS = doc;
+                exAgent.CreateNewSheet(AUFFKRS, abt_ress, doc.Replace(".xls", ""), reportTitleStr, currentKRS);
                 file = exAgent.FileName;
                 FillInExcelData(null, dsSource, 3, 1);
                 exAgent.Save("");
@@ -158,21 +158,21 @@ namespace WPFExcelReport
             return file;
         }
 
-        private void LocalFile(string ordernumer)
+        private void LocalFile(string name)
         {
-            string doc = ordernumer + ".xls";
-            string LocalFile = "C:\\Windows\\Temp\\" + doc;
+            string doc = name + ".xls";
+            string localFile = "C:\\Windows\\Temp\\" + doc;
             string remoteFile = "";
             try
             {
                 remoteFile = CreateFile(doc);
-                LocalFile = "C:\\IntexReport\\Planning\\" + doc;
-                if (File.Exists(LocalFile))
+                localFile = "C:\\IntexReport\\Planning\\" + doc;
+                if (File.Exists(localFile))
                 {
-                    File.Delete(LocalFile);
+                    File.Delete(localFile);
                 }
-                File.Move(remoteFile, LocalFile);
-                Process.Start("EXCEL.EXE", LocalFile);
+                File.Move(remoteFile, localFile);
+                Process.Start("EXCEL.EXE", localFile);
             }
             catch (Exception ex)
             {
