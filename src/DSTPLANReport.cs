@@ -99,11 +99,11 @@ namespace WPFExcelReport
                 dtx.Merge(dt, false, MissingSchemaAction.Ignore);
                 exAgent.DataTableToExcel(dtx, xStart, yStart);
                 int maxRowsNo = dtx.Rows.Count;
-                exAgent.BatchConvert2Number(3, 8, maxRowsNo + 3, 8);
-                exAgent.BatchConvert2Number(3, 12, maxRowsNo + 3, 13);
-                exAgent.BatchConvert2Number(3, 26, maxRowsNo + 3, 27);
-                exAgent.BatchConvert2Number(3, 32, maxRowsNo + 3, 33);
-                exAgent.BatchConvert2Number(3, 36, maxRowsNo + 3, 37);
+                exAgent.BatchConvert2Number(xStart, 8, maxRowsNo + xStart, 8);
+                exAgent.BatchConvert2Number(xStart, 12, maxRowsNo + xStart, 13);
+                exAgent.BatchConvert2Number(xStart, 26, maxRowsNo + xStart, 27);
+                exAgent.BatchConvert2Number(xStart, 32, maxRowsNo + xStart, 33);
+                exAgent.BatchConvert2Number(xStart, 36, maxRowsNo + xStart, 37);
                 exAgent.SetCellValue(1, 1, "", false);
             }
             catch (Exception ex)
@@ -117,8 +117,7 @@ namespace WPFExcelReport
             try
             {
                 strExcelFile = "DST\\DSTInventory.xls";
-                string temp = System.DateTime.Now.ToString("yyyyMMdd");
-                filename = "交期跟踪表_" + temp;
+                filename = "交期跟踪表_" + DateTime.Now.ToString("yyyyMMdd");
 
                 //报表存放的服务器位置
                 exAgent.CheckWorkBook(filename);
@@ -144,8 +143,7 @@ namespace WPFExcelReport
                 exAgent.Open(inputfile);
                 exAgent.Company = strCompany;
                 exAgent.strExcelFile = strExcelFile;
-                string AUFFKRS = doc;
-                exAgent.CreateNewSheet(AUFFKRS, abt_ress, doc.Replace(".xls", ""), reportTitleStr, currentKRS);
+                exAgent.CreateNewSheet(doc, abt_ress, doc.Replace(".xls", ""), reportTitleStr, currentKRS);
                 file = exAgent.FileName;
                 FillInExcelData(null, dsSource, 3, 1);
                 exAgent.Save("");
