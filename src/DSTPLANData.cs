@@ -25,16 +25,16 @@ namespace WPFExcelReport
 
         }
 
-        public DataSet GetVKPOS(DataRow dwABPOS)
+        public DataSet GetVKPOS(DataRow dwUI)
         {
             DataSet setReturn = new DataSet();
             DataSet setTemp = new DataSet();
             string strTable = "VKPOS";
-            string orderno = dwABPOS["ORDERNO"].ToString().Trim().Replace("'", "''");
-            string shipfromdate = dwABPOS["SHIPFROMDATE"].ToString().Trim().Replace("'", "''");
-            string shipenddate = dwABPOS["SHIPENDDATE"].ToString().Trim().Replace("'", "''");
-            string orderfromdate = dwABPOS["ORDERFROMDATE"].ToString().Trim().Replace("'", "''");
-            string orderenddate = dwABPOS["ORDERENDDATE"].ToString().Trim().Replace("'", "''");
+            string orderno = dwUI["ORDERNO"].ToString().Trim().Replace("'", "''");
+            string shipfromdate = dwUI["SHIPFROMDATE"].ToString().Trim().Replace("'", "''");
+            string shipenddate = dwUI["SHIPENDDATE"].ToString().Trim().Replace("'", "''");
+            string orderfromdate = dwUI["ORDERFROMDATE"].ToString().Trim().Replace("'", "''");
+            string orderenddate = dwUI["ORDERENDDATE"].ToString().Trim().Replace("'", "''");
 
             try
             {
